@@ -1,5 +1,4 @@
 using System;
-using BaseLine_Mobile.Controls.Grid;
 
 namespace PubLine_Mobile.Classes
 {

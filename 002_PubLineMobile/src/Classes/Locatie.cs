@@ -1,5 +1,3 @@
-using BaseLine_Mobile.Controls.Grid;
-
 namespace PubLine_Mobile.Classes
 {
 	/// <summary>
