@@ -66,7 +66,7 @@ namespace BaseLine_Mobile.Classes
                         // that into a false return.
                         sell_view_mode = int.Parse(MyReader["sell_view_mode"].ToString());
 
-                        leave_table_after_valid_order = Functions.ParseBoolObject(MyReader["sell_view_mode"]);
+                        leave_table_after_valid_order = Functions.ParseBoolObject(MyReader["leave_table_after_valid_order"]);
                         accept_payment_without_order = Functions.ParseBoolObject(MyReader["accept_payment_without_order"]);
                         sell_product_after_select = Functions.ParseBoolObject(MyReader["sell_product_after_select"]);
 
