@@ -69,15 +69,17 @@ namespace PubLine_Mobile.Controls
 			set
 			{
 				_showButton = value;
-				// Each set to true adds a new button without removing the old one. Setting it
-				// twice leaves an extra button in Controls.
+				// One button at most: setting true again keeps the button already made.
 				if(value)
 				{
-					btn = new Button();
-					btn.Text = "detalii";
-					this.Controls.Add(btn);
-					btn.Click += new EventHandler(btn_Click);
-					btn.Visible = false;
+					if(btn == null)
+					{
+						btn = new Button();
+						btn.Text = "detalii";
+						this.Controls.Add(btn);
+						btn.Click += new EventHandler(btn_Click);
+						btn.Visible = false;
+					}
 				}
 				else
 				{
@@ -133,6 +135,7 @@ namespace PubLine_Mobile.Controls
 				for(int i = ScrollPosition; i < ScrollPosition + DrawCount; i++)
 				{
 					itemHeight = ItemHeight;
+					itemLeft = topleft;
 					// The first row is always drawn. Rows after it count as not visible once their
 					// top edge passes the bottom of the control.
 					if(yPos > 1)
@@ -190,8 +193,7 @@ namespace PubLine_Mobile.Controls
 
 					if(ms.Image != null)
 					{
-						// Once a row has an image, the text moves right past the image. itemLeft
-						// is not reset, so later rows without an image keep that offset.
+						// A row with an image has its text moved right past the image.
 						itemLeft = topleft + ms.Image.Width + topleft;
 						ImageAttributes attr = new ImageAttributes();
 						Rectangle destination_rectangle = new Rectangle(topleft, yPos + ((itemHeight - ms.Image.Height) / 2), ms.Image.Width, ms.Image.Height);
