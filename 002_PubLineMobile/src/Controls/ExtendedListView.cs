@@ -195,6 +195,9 @@ namespace PubLine_Mobile.Controls
 					{
 						// A row with an image has its text moved right past the image.
 						itemLeft = topleft + ms.Image.Width + topleft;
+						// The text box ends where it ends on rows without an image, so the right-aligned
+						// count and Line3 stay in view.
+						widthAdjust -= itemLeft - topleft;
 						ImageAttributes attr = new ImageAttributes();
 						Rectangle destination_rectangle = new Rectangle(topleft, yPos + ((itemHeight - ms.Image.Height) / 2), ms.Image.Width, ms.Image.Height);
 						g.DrawImage(ms.Image, destination_rectangle, 0, 0, ms.Image.Width, ms.Image.Height, GraphicsUnit.Pixel, attr);
