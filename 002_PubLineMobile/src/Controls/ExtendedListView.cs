@@ -51,35 +51,17 @@ namespace PubLine_Mobile.Controls
 		{
 			get
 			{
-				// The getter creates the button on demand, so ShowButton can be true while btn is
-				// still null.
+				// The getter also makes the button if it is missing.
 				if(_showButton)
-				{
-					if(btn == null)
-					{
-						btn = new Button();
-						btn.Text = "detalii";
-						this.Controls.Add(btn);
-						btn.Click += new EventHandler(btn_Click);
-						btn.Visible = false;
-					}
-				}
+					AddButton();
 				return _showButton;
 			}
 			set
 			{
 				_showButton = value;
-				// One button at most: setting true again keeps the button already made.
 				if(value)
 				{
-					if(btn == null)
-					{
-						btn = new Button();
-						btn.Text = "detalii";
-						this.Controls.Add(btn);
-						btn.Click += new EventHandler(btn_Click);
-						btn.Visible = false;
-					}
+					AddButton();
 				}
 				else
 				{
@@ -89,6 +71,19 @@ namespace PubLine_Mobile.Controls
 						btn = null;
 					}
 				}
+			}
+		}
+
+		// One button at most: once made, the button is kept until ShowButton is set to false.
+		private void AddButton()
+		{
+			if(btn == null)
+			{
+				btn = new Button();
+				btn.Text = "detalii";
+				this.Controls.Add(btn);
+				btn.Click += new EventHandler(btn_Click);
+				btn.Visible = false;
 			}
 		}
 
