@@ -85,7 +85,11 @@ namespace PubLine.Tests
             {
                 Db.Exec("DELETE FROM config");
                 Db.Exec("INSERT INTO config VALUES ('1', '7', 'Test Gestiune', 1, 0, 1, 0)");
+                // the shared connection is only closed, never disposed, so later callers can use it
+                bool conexiuneEliberata = false;
+                globalShare.GetDataConnection().Disposed += (s, e) => conexiuneEliberata = true;
                 Assert.True(Config.LoadConfig());
+                Assert.False(conexiuneEliberata);
                 Assert.Equal("1", Config.cod_client_implicit);
                 Assert.Equal("Client final", Config.denumire_client_implicit);
                 Assert.Equal("4111.00001", Config.analitic_client_implicit);

@@ -39,7 +39,8 @@ namespace BaseLine_Mobile.Classes
         public static bool LoadConfig()
         {
             //configurari
-            using (FbConnection my_conn = globalShare.GetDataConnection())
+            // The connection is the shared one, so it is closed below but not disposed.
+            FbConnection my_conn = globalShare.GetDataConnection();
             using (FbCommand cmd = new FbCommand("", my_conn))
             {
                 // Only the first row of config is read; any further rows are ignored.
