@@ -41,7 +41,9 @@ namespace PubLine_Mobile.Controls
 
 			noWrap = new StringFormat(StringFormatFlags.NoWrap);
 			headerFont = new Font(this.Font.Name, this.Font.Size, FontStyle.Bold);
-			SizeF test = CreateGraphics().MeasureString("A", Font);
+			SizeF test;
+			using(Graphics g = CreateGraphics())
+				test = g.MeasureString("A", Font);
 			// Row height is two and a half text lines, which leaves room for two lines of text
 			// plus padding. For example, a measured height of 14 gives an ItemHeight of 35.
 			this.ItemHeight = (int)(test.Height * 2.5);
@@ -68,6 +70,7 @@ namespace PubLine_Mobile.Controls
 					if(btn != null)
 					{
 						this.Controls.Remove(btn);
+						btn.Dispose();
 						btn = null;
 					}
 				}
@@ -121,6 +124,7 @@ namespace PubLine_Mobile.Controls
 				g.FillRectangle(_itemBackgroundBrush, 1, 1, Width - 2, Height - 2);
 				int yPos = 1;
 				int SelectedyPos = 1;
+				int SelectedItemLeft = topleft;
 				int itemLeft = topleft;
 				bool notVisible = false;
 				bool selected = false;
@@ -140,7 +144,7 @@ namespace PubLine_Mobile.Controls
 					}
 					selected = i == SelectedIndex;
 
-					SolidBrush test = selected ? _selectedItemTextBrush : _itemTextBrush;
+					Brush test = selected ? _selectedItemTextBrush : _itemTextBrush;
 
 					CustomListViewItem ms;
 					try
@@ -158,13 +162,13 @@ namespace PubLine_Mobile.Controls
 						CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda> articol = ms as CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda>;
 
 						if(articol.Item.Anulat)
-							test = new SolidBrush(Color.Salmon);
+							test = Brushes.Salmon;
 						else if(articol.Item.Denumire.Trim() == "DISCOUNT")
-							test = new SolidBrush(Color.Orange);
+							test = Brushes.Orange;
 						else if(articol.Item.Servit)
-							test = new SolidBrush(Color.ForestGreen);
+							test = Brushes.ForestGreen;
 						else if(articol.Item.Comandat)
-							test = new SolidBrush(Color.Blue);
+							test = Brushes.Blue;
 					}
 
 					if(!notVisible)
@@ -196,6 +200,7 @@ namespace PubLine_Mobile.Controls
 						ImageAttributes attr = new ImageAttributes();
 						Rectangle destination_rectangle = new Rectangle(topleft, yPos + ((itemHeight - ms.Image.Height) / 2), ms.Image.Width, ms.Image.Height);
 						g.DrawImage(ms.Image, destination_rectangle, 0, 0, ms.Image.Width, ms.Image.Height, GraphicsUnit.Pixel, attr);
+						attr.Dispose();
 					}
 
 					g.DrawString(ms.Line1, headerFont, test, new RectangleF(itemLeft, yPos + 3, widthAdjust, heightAdjust), noWrap);
@@ -230,19 +235,22 @@ namespace PubLine_Mobile.Controls
 					}
 					right.Dispose();
 					if(selected)
+					{
 						SelectedyPos = yPos;
+						SelectedItemLeft = itemLeft;
+					}
 
 					yPos += itemHeight;
 				}
 
 				e.Graphics.DrawImage(this.OffScreen, 0, 0);
 
-				// The button goes half a row below the top of the selected row. If the selected
-				// row is off screen, SelectedyPos stays 1.
+				// The button goes half a row below the top of the selected row, at its text's left
+				// edge. If the selected row is off screen, SelectedyPos stays 1.
 				if(ShowButton)
 				{
 					this.btn.Size = new System.Drawing.Size(Width / 4, ItemHeight / 2);
-					this.btn.Location = new System.Drawing.Point(itemLeft, SelectedyPos + ItemHeight / 2);
+					this.btn.Location = new System.Drawing.Point(SelectedItemLeft, SelectedyPos + ItemHeight / 2);
 				}
 			}
 		}
@@ -275,6 +283,7 @@ namespace PubLine_Mobile.Controls
 			{
 				base.BackColor = value;
 				// The brush is rebuilt so painting uses the new colour.
+				BaseLine.Controls.ListViewBase<CustomListViewItem>.Dispose(_itemBackgroundBrush);
 				_itemBackgroundBrush = new SolidBrush(base.BackColor);
 			}
 		}
@@ -288,6 +297,7 @@ namespace PubLine_Mobile.Controls
 			set
 			{
 				base.ForeColor = value;
+				BaseLine.Controls.ListViewBase<CustomListViewItem>.Dispose(_itemTextBrush);
 				_itemTextBrush = new SolidBrush(base.ForeColor);
 			}
 		}
@@ -301,6 +311,7 @@ namespace PubLine_Mobile.Controls
 			set
 			{
 				_selectedItemBackColor = value;
+				BaseLine.Controls.ListViewBase<CustomListViewItem>.Dispose(_selectedItemBackgroundBrush);
 				_selectedItemBackgroundBrush = new SolidBrush(value);
 			}
 		}
@@ -314,6 +325,7 @@ namespace PubLine_Mobile.Controls
 			set
 			{
 				_selectedItemTextColor = value;
+				BaseLine.Controls.ListViewBase<CustomListViewItem>.Dispose(_selectedItemTextBrush);
 				_selectedItemTextBrush = new SolidBrush(value);
 			}
 		}
