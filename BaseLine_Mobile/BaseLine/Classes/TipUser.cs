@@ -9,9 +9,6 @@ namespace BaseLine.Classes
         void LogOff();
     }
 
-    /// <summary>
-    /// The explicit values 0 to 3 fit the byte base type.
-    /// </summary>
     public enum TipUser : byte
     {
         Administrator = 0,
