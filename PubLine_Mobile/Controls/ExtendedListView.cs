@@ -129,7 +129,6 @@ namespace PubLine_Mobile.Controls
 				bool notVisible = false;
 				bool selected = false;
 				int itemHeight = ItemHeight;
-				float f = 0F;
 
 				for(int i = ScrollPosition; i < ScrollPosition + DrawCount; i++)
 				{
@@ -183,7 +182,6 @@ namespace PubLine_Mobile.Controls
 					}
 
 					SizeF sz = g.MeasureString(ms.Line1, Font);
-					f = sz.Height;
 
 					// The text box height is the row height minus one text line and 6 pixels of
 					// padding. For example, 35 - 14 - 6 gives 15.
@@ -226,7 +224,6 @@ namespace PubLine_Mobile.Controls
 					if(ms.Line2 != string.Empty)
 					{
 						g.DrawString(ms.Line2, Font, test, new RectangleF(itemLeft, yPos + sz.Height + 6, widthAdjust, heightAdjust), noWrap);
-						f += g.MeasureString(ms.Line2, Font).Height;
 					}
 					if(ms.Line3 != string.Empty)
 					{
