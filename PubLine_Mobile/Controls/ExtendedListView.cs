@@ -41,12 +41,12 @@ namespace PubLine_Mobile.Controls
 
 			noWrap = new StringFormat(StringFormatFlags.NoWrap);
 			headerFont = new Font(this.Font.Name, this.Font.Size, FontStyle.Bold);
-			SizeF test;
+			SizeF textSize;
 			using(Graphics g = CreateGraphics())
-				test = g.MeasureString("A", Font);
+				textSize = g.MeasureString("A", Font);
 			// Row height is two and a half text lines, which leaves room for two lines of text
 			// plus padding. For example, a measured height of 14 gives an ItemHeight of 35.
-			this.ItemHeight = (int)(test.Height * 2.5);
+			this.ItemHeight = (int)(textSize.Height * 2.5);
 		}
 
 		public bool ShowButton
@@ -143,12 +143,12 @@ namespace PubLine_Mobile.Controls
 					}
 					selected = i == SelectedIndex;
 
-					Brush test = selected ? _selectedItemTextBrush : _itemTextBrush;
+					Brush textBrush = selected ? _selectedItemTextBrush : _itemTextBrush;
 
-					CustomListViewItem ms;
+					CustomListViewItem item;
 					try
 					{
-						ms = Items[i];
+						item = Items[i];
 					}
 					catch {
 						continue;
@@ -156,18 +156,18 @@ namespace PubLine_Mobile.Controls
 
 					// State colours apply only to the control with this exact Name. The order
 					// gives precedence: cancelled, then the DISCOUNT line, then served, then sent.
-					if(Name == "extendedListView_Comanda" && ms is CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda>)
+					if(Name == "extendedListView_Comanda" && item is CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda>)
 					{
-						CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda> articol = ms as CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda>;
+						CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda> articol = item as CustomListViewItem<PubLine_Mobile.Classes.ArticolComanda>;
 
 						if(articol.Item.Anulat)
-							test = Brushes.Salmon;
+							textBrush = Brushes.Salmon;
 						else if(articol.Item.Denumire.Trim() == "DISCOUNT")
-							test = Brushes.Orange;
+							textBrush = Brushes.Orange;
 						else if(articol.Item.Servit)
-							test = Brushes.ForestGreen;
+							textBrush = Brushes.ForestGreen;
 						else if(articol.Item.Comandat)
-							test = Brushes.Blue;
+							textBrush = Brushes.Blue;
 					}
 
 					if(!notVisible)
@@ -181,54 +181,54 @@ namespace PubLine_Mobile.Controls
 						g.FillRectangle(selected ? _selectedItemBackgroundBrush : _itemBackgroundBrush, 1, yPos + 1, ClientSize.Width - (ScrollBarVisible ? ScrollBarWidth : 1), itemHeight);
 					}
 
-					SizeF sz = g.MeasureString(ms.Line1, Font);
+					SizeF sz = g.MeasureString(item.Line1, Font);
 
 					// The text box height is the row height minus one text line and 6 pixels of
 					// padding. For example, 35 - 14 - 6 gives 15.
 					int heightAdjust = itemHeight - (int)sz.Height - 6;
 					int widthAdjust = ClientSize.Width - (ScrollBarVisible ? ScrollBarWidth : 5);
 
-					if(ms.Image != null)
+					if(item.Image != null)
 					{
 						// A row with an image has its text moved right past the image.
-						itemLeft = topleft + ms.Image.Width + topleft;
+						itemLeft = topleft + item.Image.Width + topleft;
 						// The text box ends where it ends on rows without an image, so the right-aligned
 						// count and Line3 stay in view.
 						widthAdjust -= itemLeft - topleft;
 						ImageAttributes attr = new ImageAttributes();
-						Rectangle destination_rectangle = new Rectangle(topleft, yPos + ((itemHeight - ms.Image.Height) / 2), ms.Image.Width, ms.Image.Height);
-						g.DrawImage(ms.Image, destination_rectangle, 0, 0, ms.Image.Width, ms.Image.Height, GraphicsUnit.Pixel, attr);
+						Rectangle destination_rectangle = new Rectangle(topleft, yPos + ((itemHeight - item.Image.Height) / 2), item.Image.Width, item.Image.Height);
+						g.DrawImage(item.Image, destination_rectangle, 0, 0, item.Image.Width, item.Image.Height, GraphicsUnit.Pixel, attr);
 						attr.Dispose();
 					}
 
-					g.DrawString(ms.Line1, headerFont, test, new RectangleF(itemLeft, yPos + 3, widthAdjust, heightAdjust), noWrap);
+					g.DrawString(item.Line1, headerFont, textBrush, new RectangleF(itemLeft, yPos + 3, widthAdjust, heightAdjust), noWrap);
 					StringFormat right = new StringFormat(StringFormatFlags.NoWrap);
 					right.LineAlignment = StringAlignment.Far;
 					right.Alignment = StringAlignment.Far;
 
-					if(ms is CustomListViewItem<PubLine_Mobile.Classes.Grupa>)
+					if(item is CustomListViewItem<PubLine_Mobile.Classes.Grupa>)
 					{
-						CustomListViewItem<PubLine_Mobile.Classes.Grupa> grp = ms as CustomListViewItem<PubLine_Mobile.Classes.Grupa>;
+						CustomListViewItem<PubLine_Mobile.Classes.Grupa> grp = item as CustomListViewItem<PubLine_Mobile.Classes.Grupa>;
 						// The item count is right-aligned on the header line and kept 5 pixels
 						// clear of the right edge.
-						g.DrawString(grp.Item.NrArticole.ToString("N0"), headerFont, test, new RectangleF(itemLeft, yPos + 3, widthAdjust - 5, heightAdjust), right);
+						g.DrawString(grp.Item.NrArticole.ToString("N0"), headerFont, textBrush, new RectangleF(itemLeft, yPos + 3, widthAdjust - 5, heightAdjust), right);
 					}
 
-					if(ms is CustomListViewItem<PubLine_Mobile.Classes.Gestiune>)
+					if(item is CustomListViewItem<PubLine_Mobile.Classes.Gestiune>)
 					{
-						CustomListViewItem<PubLine_Mobile.Classes.Gestiune> ges = ms as CustomListViewItem<PubLine_Mobile.Classes.Gestiune>;
-						g.DrawString(ges.Item.NrArticole.ToString("N0"), headerFont, test, new RectangleF(itemLeft, yPos + 3, widthAdjust - 5, heightAdjust), right);
+						CustomListViewItem<PubLine_Mobile.Classes.Gestiune> ges = item as CustomListViewItem<PubLine_Mobile.Classes.Gestiune>;
+						g.DrawString(ges.Item.NrArticole.ToString("N0"), headerFont, textBrush, new RectangleF(itemLeft, yPos + 3, widthAdjust - 5, heightAdjust), right);
 					}
 
 					// Compared with string.Empty, so a null Line2 or Line3 still gets drawn.
-					if(ms.Line2 != string.Empty)
+					if(item.Line2 != string.Empty)
 					{
-						g.DrawString(ms.Line2, Font, test, new RectangleF(itemLeft, yPos + sz.Height + 6, widthAdjust, heightAdjust), noWrap);
+						g.DrawString(item.Line2, Font, textBrush, new RectangleF(itemLeft, yPos + sz.Height + 6, widthAdjust, heightAdjust), noWrap);
 					}
-					if(ms.Line3 != string.Empty)
+					if(item.Line3 != string.Empty)
 					{
 						// Line3 sits on the same row as Line2, aligned to the far right.
-						g.DrawString(ms.Line3, Font, test, new RectangleF(itemLeft, yPos + sz.Height + 6, widthAdjust - 5, heightAdjust), right);
+						g.DrawString(item.Line3, Font, textBrush, new RectangleF(itemLeft, yPos + sz.Height + 6, widthAdjust - 5, heightAdjust), right);
 					}
 					right.Dispose();
 					if(selected)
